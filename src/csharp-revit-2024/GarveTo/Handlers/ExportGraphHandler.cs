@@ -1,7 +1,7 @@
 using Microsoft.Msagl.Drawing;
 using Microsoft.Msagl.Layout.Layered;
 using Newtonsoft.Json;
-using QuavoriaCommon.Models;
+using RbmCommon.Models;
 using GarveTo.Helpers;
 using GarveTo.UI;
 using System;

@@ -1,5 +1,5 @@
 using ClosedXML.Report;
-using QuavoriaCommon.Models;
+using RbmCommon.Models;
 using GarveTo.Helpers;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 using System;
-using QuavoriaCommon.Models;
+using RbmCommon.Models;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;

@@ -1,0 +1,62 @@
+using System;
+using System.IO;
+using RbmCommon.Models;
+
+namespace GarveTo.Tests
+{
+    /// <summary>
+    /// A small model export: two functions, two levels, two materials (one hazardous);
+    /// the last element has an empty Space and Product.
+    /// </summary>
+    static class TestModel
+    {
+        public static ModelExport Create()
+        {
+            var concrete = new ElementMaterial { Name = "Concrete", CO2 = 0.15 };
+            var asbestos = new ElementMaterial { Name = "Asbestos cement", CO2 = 0.9, IsHazardousMaterial = true };
+            return new ModelExport
+            {
+                Elements =
+                {
+                    Element(101, "Wall", "Basic Wall", "Wall 200", "Level 1", "Office", "Partition", concrete, 0.4, 2.5),
+                    Element(102, "Wall", "Basic Wall", "Wall 300", "Level 2", "Hall", "Facade", asbestos, 0.7, 3.75),
+                    Element(103, "Floor", "Slab", "Slab 250", "Level 1", "", "", concrete, 0.2, 12.0),
+                },
+            };
+        }
+
+        static ElementInfo Element(int id, string function, string family, string type, string level,
+                                   string space, string product, ElementMaterial material, double totalRP, double volume)
+        {
+            return new ElementInfo
+            {
+                ElementId = id,
+                ElementFunction = function,
+                Category = function + "s",
+                FamilyName = family,
+                TypeName = type,
+                LevelName = level,
+                Space = space,
+                Product = product,
+                AssemblySequenceNumber = id - 100,
+                DisassemblySteps = (id - 99).ToString(),
+                NumberOfConnections = id - 98,
+                TotalRP = totalRP,
+                RecoveringLCOption = totalRP > 0.5 ? "Reuse" : "Recycle",
+                Volume = volume,
+                Area = volume * 5,
+                EmbodiedCarbon = volume * 300,
+                ReusedCarbon = volume * 100,
+                ReusedMaterial = volume / 2,
+                MaterialTonnage = volume * 2.4,
+                ReusedMaterialTonnage = volume * 1.2,
+                Material = material,
+            };
+        }
+
+        public static string TempFile(string extension)
+        {
+            return Path.Combine(Path.GetTempPath(), "garveto-" + Guid.NewGuid().ToString("N") + extension);
+        }
+    }
+}
