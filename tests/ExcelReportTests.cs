@@ -108,16 +108,7 @@ namespace GarveTo.Tests
         [Fact]
         public void ReusePotentialIndicatorsListEachElementWithItsIndicators()
         {
-            var elements = TestModel.Create().Elements.Select((e, i) => new ReusePotentialElement
-            {
-                ElementFunction = e.ElementFunction,
-                ElementBasicInfo = e,
-                SequenceNumber = i + 1,
-                ReusePotentialIndicator = new ReusePotentialIndicator
-                {
-                    R1 = 0.1, R2 = 0.2, R3 = 0.3, R4 = 0.4, R5 = 0.5, R6 = 0.6, R7 = 0.7, R8 = 0.8, TotalRPScore = e.TotalRP,
-                },
-            }).ToList();
+            var elements = TestModel.ReusePotentialElements(TestModel.Create());
             string path = TestModel.TempFile(".xlsx");
 
             ExportExcelReport.ExportReusePotentialIndicators(path, elements);

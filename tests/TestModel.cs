@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using RbmCommon.Models;
 
 namespace GarveTo.Tests
@@ -52,6 +54,20 @@ namespace GarveTo.Tests
                 ReusedMaterialTonnage = volume * 1.2,
                 Material = material,
             };
+        }
+
+        public static List<ReusePotentialElement> ReusePotentialElements(ModelExport model)
+        {
+            return model.Elements.Select((e, i) => new ReusePotentialElement
+            {
+                ElementFunction = e.ElementFunction,
+                ElementBasicInfo = e,
+                SequenceNumber = i + 1,
+                ReusePotentialIndicator = new ReusePotentialIndicator
+                {
+                    R1 = 0.1, R2 = 0.2, R3 = 0.3, R4 = 0.4, R5 = 0.5, R6 = 0.6, R7 = 0.7, R8 = 0.8, TotalRPScore = e.TotalRP,
+                },
+            }).ToList();
         }
 
         public static string TempFile(string extension)
