@@ -19,7 +19,6 @@ namespace Microsoft.Msagl.WpfGraphControl
         public bool LayoutEditingEnabled { get; set; }
         public bool RunLayoutAsync { get; set; }
         public CancelToken CancelToken { get; set; }
-        public Panel Panel { get; private set; }
         public LayoutEditor LayoutEditor { get; } = new LayoutEditor();
         public object ObjectUnderMouseCursor { get; set; }
 
@@ -36,7 +35,7 @@ namespace Microsoft.Msagl.WpfGraphControl
 
         public void BindToPanel(Panel panel)
         {
-            this.Panel = panel;
+            // The real viewer draws the graph into the panel; this stand-in draws nothing.
         }
     }
 }

@@ -22,13 +22,23 @@ namespace Microsoft.WindowsAPICodePack.Dialogs
 
         public CommonFileDialogResult ShowDialog(IntPtr ownerWindowHandle)
         {
-            var result = this.dialog.ShowDialog(NativeWindow.FromHandle(ownerWindowHandle));
+            var result = this.dialog.ShowDialog(new OwnerWindow(ownerWindowHandle));
             return result == DialogResult.OK ? CommonFileDialogResult.Ok : CommonFileDialogResult.Cancel;
         }
 
         public void Dispose()
         {
             this.dialog.Dispose();
+        }
+
+        class OwnerWindow : IWin32Window
+        {
+            public OwnerWindow(IntPtr handle)
+            {
+                this.Handle = handle;
+            }
+
+            public IntPtr Handle { get; }
         }
     }
 }
