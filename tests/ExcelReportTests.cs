@@ -29,26 +29,13 @@ namespace GarveTo.Tests
         /// </summary>
         static void AssertElementsSheet(XLWorkbook workbook, ModelExport model)
         {
-            var sheet = workbook.Worksheet("Elements");
-            Assert.Equal(PrettyHeader, Enumerable.Range(1, PrettyHeader.Length).Select(c => sheet.Cell(1, c).GetString()));
-            Assert.Equal(model.Elements.Count + 1, sheet.LastRowUsed().RowNumber());
-
-            for (int i = 0; i < model.Elements.Count; i++)
+            TestModel.AssertSheet(workbook.Worksheet("Elements"), PrettyHeader, model.Elements.Select(e => new object[]
             {
-                var element = model.Elements[i];
-                var row = sheet.Row(i + 2);
-                Assert.Equal(element.ElementFunction, row.Cell(1).GetString());
-                Assert.Equal(element.FamilyName, row.Cell(2).GetString());
-                Assert.Equal(element.TypeName, row.Cell(3).GetString());
-                Assert.Equal(element.Material.Name, row.Cell(4).GetString());
-                Assert.Equal(element.LevelName, row.Cell(5).GetString());
-                Assert.Equal(element.ElementId, row.Cell(6).GetValue<int>());
-                Assert.Equal(element.Space == "" ? "Unknown" : element.Space, row.Cell(7).GetString());
-                Assert.Equal(element.Product == "" ? "Unknown" : element.Product, row.Cell(8).GetString());
-                Assert.Equal(element.TotalRP, row.Cell(12).GetDouble(), 9);
-                Assert.Equal(element.Volume, row.Cell(14).GetDouble(), 9);
-                Assert.Equal(element.MaterialTonnage, row.Cell(19).GetDouble(), 9);
-            }
+                e.ElementFunction, e.FamilyName, e.TypeName, e.Material.Name, e.LevelName, e.ElementId,
+                e.Space == "" ? "Unknown" : e.Space, e.Product == "" ? "Unknown" : e.Product,
+                e.AssemblySequenceNumber, e.DisassemblySteps, e.NumberOfConnections, e.TotalRP, e.RecoveringLCOption,
+                e.Volume, e.Area, e.EmbodiedCarbon, e.ReusedCarbon, e.ReusedMaterial, e.MaterialTonnage, e.ReusedMaterialTonnage,
+            }).ToArray());
         }
 
         static void AssertPivotTables(XLWorkbook workbook, string sheetName, params string[] pivotTableNames)
@@ -115,22 +102,14 @@ namespace GarveTo.Tests
 
             using (var workbook = new XLWorkbook(path))
             {
-                var sheet = workbook.Worksheet("Elements");
-                Assert.Equal(
+                TestModel.AssertSheet(workbook.Worksheet("Elements"),
                     new[] { "Element function", "Type", "Material name", "Sequence no.", "ID/Count", "Spaces", "Product",
                             "RP(r1)", "RP(r2)", "RP(a1)", "RP(c1)", "RP(c2)", "RP(L1)", "RP(L2)", "RP(D2)", "RP" },
-                    Enumerable.Range(1, 16).Select(c => sheet.Cell(1, c).GetString()));
-                Assert.Equal(elements.Count + 1, sheet.LastRowUsed().RowNumber());
-                for (int i = 0; i < elements.Count; i++)
-                {
-                    var row = sheet.Row(i + 2);
-                    Assert.Equal(elements[i].ElementBasicInfo.TypeName, row.Cell(2).GetString());
-                    Assert.Equal(elements[i].ElementBasicInfo.Material.Name, row.Cell(3).GetString());
-                    Assert.Equal(i + 1, row.Cell(4).GetValue<int>());
-                    Assert.Equal(elements[i].ElementId, row.Cell(5).GetValue<int>());
-                    Assert.Equal(new[] { 0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, elements[i].ElementBasicInfo.TotalRP },
-                                 Enumerable.Range(8, 9).Select(c => row.Cell(c).GetDouble()));
-                }
+                    elements.Select(e => new object[]
+                    {
+                        e.ElementFunction, e.ElementBasicInfo.TypeName, e.ElementBasicInfo.Material.Name, e.SequenceNumber, e.ElementId,
+                        e.ElementBasicInfo.Space, e.ElementBasicInfo.Product, 0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, e.ReusePotentialIndicator.TotalRPScore,
+                    }).ToArray());
                 AssertPivotTables(workbook, "RP Overview", "RP Indicators");
             }
         }

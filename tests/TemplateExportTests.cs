@@ -15,32 +15,6 @@ namespace GarveTo.Tests
         /// </summary>
         static readonly string TemplatesPath = Path.Combine(Path.GetDirectoryName(typeof(ExportExcelReport).Assembly.Location), "Templates");
 
-        /// <summary>
-        /// Row 1 holds the header, then one row per item with its values.
-        /// </summary>
-        static void AssertSheet(string path, string[] header, object[][] rows)
-        {
-            using (var workbook = new XLWorkbook(path))
-            {
-                var sheet = workbook.Worksheets.Single();
-                Assert.Equal(header, Enumerable.Range(1, header.Length).Select(c => sheet.Cell(1, c).GetString()));
-                Assert.Equal(rows.Length + 1, sheet.LastRowUsed().RowNumber());
-                for (int r = 0; r < rows.Length; r++)
-                {
-                    for (int c = 0; c < rows[r].Length; c++)
-                    {
-                        var cell = sheet.Cell(r + 2, c + 1);
-                        switch (rows[r][c])
-                        {
-                            case double number: Assert.Equal(number, cell.GetDouble(), 9); break;
-                            case bool flag: Assert.Equal(flag, cell.GetBoolean()); break;
-                            default: Assert.Equal(rows[r][c].ToString(), cell.GetString()); break;
-                        }
-                    }
-                }
-            }
-        }
-
         [Fact]
         public void ModelTemplatesGetOneRowPerElement()
         {
@@ -64,7 +38,10 @@ namespace GarveTo.Tests
             {
                 string path = TestModel.TempFile(".xlsx");
                 export(path);
-                AssertSheet(path, header, model.Elements.Select(values).ToArray());
+                using (var workbook = new XLWorkbook(path))
+                {
+                    TestModel.AssertSheet(workbook.Worksheets.Single(), header, model.Elements.Select(values).ToArray());
+                }
             }
         }
 
@@ -76,13 +53,16 @@ namespace GarveTo.Tests
 
             ExportExcelReport.ExportReusePotentialIndicators(TemplatesPath, path, elements);
 
-            AssertSheet(path,
+            using (var workbook = new XLWorkbook(path))
+            {
+                TestModel.AssertSheet(workbook.Worksheets.Single(),
                 new[] { "Element function", "Type", "ID", "Sequence no.", "RP(r1)", "RP(r2)", "RP(a1)", "RP(c1)", "RP(c2)", "RP(L1)", "RP(L2)", "RP(D2)", "RP" },
                 elements.Select(e => new object[]
                 {
                     e.ElementFunction, e.ElementBasicInfo.TypeName, e.ElementId, e.SequenceNumber,
                     0.1, 0.2, 0.3, 0.4, 0.5, 0.6, 0.7, 0.8, e.ReusePotentialIndicator.TotalRPScore,
                 }).ToArray());
+            }
         }
 
         [Fact]

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ClosedXML.Excel;
 using RbmCommon.Models;
+using Xunit;
 
 namespace GarveTo.Tests
 {
@@ -68,6 +70,28 @@ namespace GarveTo.Tests
                     R1 = 0.1, R2 = 0.2, R3 = 0.3, R4 = 0.4, R5 = 0.5, R6 = 0.6, R7 = 0.7, R8 = 0.8, TotalRPScore = e.TotalRP,
                 },
             }).ToList();
+        }
+
+        /// <summary>
+        /// Row 1 holds the header, then one row per item with its values.
+        /// </summary>
+        public static void AssertSheet(IXLWorksheet sheet, string[] header, object[][] rows)
+        {
+            Assert.Equal(header, Enumerable.Range(1, header.Length).Select(c => sheet.Cell(1, c).GetString()));
+            Assert.Equal(rows.Length + 1, sheet.LastRowUsed().RowNumber());
+            for (int r = 0; r < rows.Length; r++)
+            {
+                for (int c = 0; c < rows[r].Length; c++)
+                {
+                    var cell = sheet.Cell(r + 2, c + 1);
+                    switch (rows[r][c])
+                    {
+                        case double number: Assert.Equal(number, cell.GetDouble(), 9); break;
+                        case bool flag: Assert.Equal(flag, cell.GetBoolean()); break;
+                        default: Assert.Equal(rows[r][c].ToString(), cell.GetString()); break;
+                    }
+                }
+            }
         }
 
         public static string TempFile(string extension)
