@@ -55,6 +55,27 @@ namespace GarveTo.Tests
             }
         }
 
+        /// <summary>
+        /// The material pivot tables list each Total RP value on two rows, below their report filter and header
+        /// (rows 1 to 4), with two grand total rows: the function pivot tables start below them.
+        /// </summary>
+        [Fact]
+        public void CircularityImpactPlacesFunctionPivotTablesBelowMaterialPivotTables()
+        {
+            var model = new ModelExport();
+            for (int i = 0; i < 7; i++)
+                model.Elements.AddRange(TestModel.Create().Elements);
+            for (int i = 0; i < model.Elements.Count; i++)
+                model.Elements[i].TotalRP = i / 21.0;
+
+            using (var workbook = Export(ExportExcelReport.ExportCircularityImpact, model))
+            {
+                int lastMaterialPivotRow = 4 + 2 * 21 + 2;
+                Assert.True(workbook.Worksheet("Tonnage reuse options").PivotTable("Tonnage per function").TargetCell.Address.RowNumber > lastMaterialPivotRow);
+                Assert.True(workbook.Worksheet("CO2 reuse options").PivotTable("CO2 per function").TargetCell.Address.RowNumber > lastMaterialPivotRow);
+            }
+        }
+
         [Fact]
         public void ElementsPerFunctionHasOverviewPivotTables()
         {

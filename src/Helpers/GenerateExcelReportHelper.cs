@@ -37,7 +37,7 @@ namespace GarveTo.Helpers
 
         private static IXLPivotTable GenerateTonnagePerFunctionReuseOptionsPivotTable(ref IXLWorksheet sheet, IXLRange tableRange)
         {
-            var pt = sheet.PivotTables.Add("Tonnage per function", sheet.Cell(30, 1), tableRange);
+            var pt = sheet.PivotTables.Add("Tonnage per function", sheet.Cell(RowBelowReuseOptionsPivotTable(tableRange), 1), tableRange);
             pt.ClassicPivotTableLayout = false;
 
             pt.RowLabels.Add("Total RP").SetCustomName("Total RP").SetSort(XLPivotSortType.Ascending).StyleFormats.Label.Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Left;
@@ -87,7 +87,7 @@ namespace GarveTo.Helpers
 
         private static IXLPivotTable GenerateCO2PerFunctionReuseOptionsPivotTable(ref IXLWorksheet sheet, IXLRange tableRange)
         {
-            var pt = sheet.PivotTables.Add("CO2 per function", sheet.Cell(30, 1), tableRange);
+            var pt = sheet.PivotTables.Add("CO2 per function", sheet.Cell(RowBelowReuseOptionsPivotTable(tableRange), 1), tableRange);
             pt.ClassicPivotTableLayout = false;
 
             pt.RowLabels.Add("Total RP").SetCustomName("Total RP").SetSort(XLPivotSortType.Ascending).StyleFormats.Label.Style.Alignment.Horizontal = XLAlignmentHorizontalValues.Left;
@@ -108,6 +108,15 @@ namespace GarveTo.Helpers
             pt.Theme = XLPivotTableTheme.PivotStyleMedium13;
 
             return pt;
+        }
+        /// <summary>
+        /// The row below a reuse options pivot table at row 1: its report filter and a blank row, two header rows,
+        /// two rows for each distinct Total RP value, two grand total rows, then a blank row; row 30 at the least.
+        /// </summary>
+        private static int RowBelowReuseOptionsPivotTable(IXLRange tableRange)
+        {
+            int totalRPValues = tableRange.FindColumn(c => c.FirstCell().GetString() == ExcelData.TotalRPColumnName).Cells().Skip(1).Select(c => c.Value).Distinct().Count();
+            return Math.Max(30, 2 * totalRPValues + 8);
         }
         public static void ExportCircularityImpact(string path, ModelExport modelExport)
         {
