@@ -57,7 +57,7 @@ namespace GarveTo.Handlers
 
                 foreach (var conn in data.Value.Connections)
                     {
-                    CreateConnectionEdge(graph, data.Value.BasicInfo.ElementId, conn.Key, edgeColor, (int)conn.Value);
+                    CreateConnectionEdge(graph, data.Value.BasicInfo.ElementId, conn.Key, edgeColor, conn.Value);
                     if (dictExportConnectionData.ContainsKey(conn.Key))
                         {
                         dictExportConnectionData[conn.Key]
@@ -75,14 +75,13 @@ namespace GarveTo.Handlers
                 }
             }
 
-        private static void CreateConnectionEdge(Graph graph, int nodeA, int nodeB, ConnectionEdgeColor edgeColor, int connectionType)
+        private static void CreateConnectionEdge(Graph graph, int nodeA, int nodeB, ConnectionEdgeColor edgeColor, ConnectionSubType connectionType)
             {
             var edge = graph.AddEdge(string.Format("{0}", nodeA), string.Format("{0}", nodeB));
 
-            ConnectionSubType type = (ConnectionSubType)connectionType;
-            edge.LabelText = string.Format("{0}", type);
+            edge.LabelText = string.Format("{0}", connectionType);
 
-            edge.Attr.Color = edgeColor.GetColor(type);
+            edge.Attr.Color = edgeColor.GetColor(connectionType);
             edge.Attr.ArrowheadAtSource = ArrowStyle.Normal;
             edge.Attr.ArrowheadAtTarget = ArrowStyle.Normal;
             }
