@@ -30,7 +30,7 @@ namespace GarveTo.UI
             this.graphViewer = null;
 
             // reset cursor
-            System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+            System.Windows.Input.Mouse.OverrideCursor = null;
         }
 
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -91,7 +91,7 @@ namespace GarveTo.UI
 
         private void GraphViewer_LayoutComplete(object sender, EventArgs e)
         {
-            System.Windows.Input.Mouse.OverrideCursor = System.Windows.Input.Cursors.Arrow;
+            System.Windows.Input.Mouse.OverrideCursor = null;
         }
     }
 }
